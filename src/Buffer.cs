@@ -36,7 +36,7 @@ namespace MuPDF
                 return;
             // The local copy is used so the field is read once; KeepAlive stops the finalizer from
             // dropping the buffer while the native call still uses it.
-            NativeMethods.fz_clear_buffer(Context.Ptr, buf);
+            MuPDFWrapper.fz_clear_buffer(Context.Ptr, buf);
             GC.KeepAlive(this);
         }
 
@@ -45,7 +45,7 @@ namespace MuPDF
             var buf = _buf;
             if (buf == null)
                 return;
-            NativeMethods.fz_terminate_buffer(Context.Ptr, buf);
+            MuPDFWrapper.fz_terminate_buffer(Context.Ptr, buf);
             GC.KeepAlive(this);
         }
 
@@ -57,7 +57,7 @@ namespace MuPDF
 
             // A null result is mapped to an empty string, the same as a disposed buffer, so
             // callers never receive null.
-            var cstr = NativeMethods.fz_string_from_buffer(Context.Ptr, buf);
+            var cstr = MuPDFWrapper.fz_string_from_buffer(Context.Ptr, buf);
             if (cstr == null)
             {
                 GC.KeepAlive(this);
@@ -81,7 +81,7 @@ namespace MuPDF
         {
             _buf = buf;
             if (_buf != null)
-                NativeMethods.fz_keep_buffer(Context.Ptr, _buf);
+                MuPDFWrapper.fz_keep_buffer(Context.Ptr, _buf);
             GC.KeepAlive(this);
         }
 
@@ -100,7 +100,7 @@ namespace MuPDF
             var buf = _buf;
             if (buf != null)
             {
-                NativeMethods.fz_drop_buffer(Context.Ptr, buf);
+                MuPDFWrapper.fz_drop_buffer(Context.Ptr, buf);
                 _buf = null;
             }
 

@@ -44,6 +44,14 @@ namespace MuPDF
 
         #endregion
 
+        /// <summary>
+        /// Wraps MuPDF's predefined true or false object.
+        /// </summary>
+        private unsafe PdfBoolean(bool value)
+            : base((pdf_obj*)(value ? 1 : 2))
+        {
+        }
+
         #region PdfObject  Overrides
 
         /// <summary>

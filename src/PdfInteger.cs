@@ -42,12 +42,12 @@ namespace MuPDF
         /// <summary>
         /// Gets the long the PDF integer.
         /// </summary>
-        public unsafe int LongValue
+        public unsafe new long LongValue
         {
             get
             {
-                // The 64-bit value is truncated to int, matching PdfObject.LongValue.
-                int result = (int)MuPDFWrapper.pdf_to_int64(Context.Ptr, Ptr);
+                // The full 64-bit value, matching PdfObject.LongValue.
+                long result = MuPDFWrapper.pdf_to_int64(Context.Ptr, Ptr);
                 GC.KeepAlive(this);
                 return result;
             }
@@ -68,8 +68,8 @@ namespace MuPDF
         /// </summary>
         public override String ToString()
         {
-            // Formats the truncated int, so values outside the int range print wrapped.
-            int value = LongValue;
+            // Formats the full 64-bit value.
+            long value = LongValue;
             String result = value.ToString();
 
             GC.KeepAlive(this);

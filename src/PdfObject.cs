@@ -290,13 +290,13 @@ namespace MuPDF
         }
 
         /// <summary>
-        /// The 64-bit result is truncated to int, so values outside the int range wrap.
+        /// The full 64-bit value, so values outside the int range are kept.
         /// </summary>
-        public int LongValue
+        public long LongValue
         {
             get
             {
-                int result = (int)MuPDFWrapper.pdf_to_int64(_ctx, _obj);
+                long result = MuPDFWrapper.pdf_to_int64(_ctx, _obj);
                 GC.KeepAlive(this);
                 return result;
             }
@@ -512,6 +512,24 @@ namespace MuPDF
                 }
             }
             return retVal;
+        }
+
+        /// <summary>
+        /// Wraps the object; with resolve set, an indirect object is resolved first.
+        /// </summary>
+        internal static PdfObject Wrap(pdf_obj* obj, bool resolve)
+        {
+            if (resolve)
+                obj = MuPDFWrapper.pdf_resolve_indirect_chain(Context.Ptr, obj);
+            return Wrap(obj);
+        }
+
+        /// <summary>
+        /// Makes a new PDF text string object from the string; the caller owns the reference.
+        /// </summary>
+        internal static pdf_obj* NewPdfString(string value)
+        {
+            return MuPDFWrapper.pdf_new_text_string(Context.Ptr, value);
         }
 
         /// <summary>

@@ -66,6 +66,16 @@ namespace MuPDF
 
         #endregion
 
+        /// <summary>
+        /// MuPDF's decoding of the text string: PDFDocEncoding or UTF-16BE, returned as UTF-8.
+        /// </summary>
+        private unsafe string DecodePdfString()
+        {
+            string result = new string(MuPDFWrapper.pdf_to_text_string(Context.Ptr, Ptr));
+            GC.KeepAlive(this);
+            return result;
+        }
+
         #region PdfObject Overrides
 
         /// <summary>

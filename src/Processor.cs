@@ -124,7 +124,7 @@ namespace MuPDF
                 // A false result is turned into a managed exception from the context's error
                 // state. Hooks already invoked for this page stay invoked, and nothing here undoes
                 // them.
-                if (!MuDLL.pdf_process_contents(Context.Ptr, proc, doc.Ptr, page.Ptr, null))
+                if (!MuPDFWrapper.pdf_process_contents(Context.Ptr, proc, doc.Ptr, page.Ptr, null))
                     throw MuException.FromContext();
             }
             // Keeps this instance, and with it the delegates, alive until the native call has
@@ -162,8 +162,8 @@ namespace MuPDF
                 {
                     // Closing comes before dropping, since dropping releases the memory the close
                     // step works on.
-                    MuDLL.pdf_close_processor(Context.Ptr, _processor);
-                    MuDLL.pdf_drop_processor(Context.Ptr, _processor);
+                    MuPDFWrapper.pdf_close_processor(Context.Ptr, _processor);
+                    MuPDFWrapper.pdf_drop_processor(Context.Ptr, _processor);
                     // Nulling the pointer lets a later ProcessPageContent call build a fresh
                     // processor through Init, and makes IsClosed report false.
                     _processor = null;
@@ -271,7 +271,7 @@ namespace MuPDF
         }
 
         /// <summary>
-        /// Called when Tj, ', " (show text) operators are processed
+        /// Called when Tj (show text) operator is processed
         /// </summary>
         protected virtual void ShowText(string text)
         {
@@ -643,7 +643,7 @@ namespace MuPDF
 
         /// <summary>
         /// Called for a resource dictionary entering scope. The private callback for this slot
-        /// records the object in _ResStack and does not forward it here.
+        /// records the object in _ResStack and forwards it here.
         /// </summary>
         protected virtual void PushResources(PdfObject res)
         {
@@ -837,7 +837,7 @@ namespace MuPDF
             if (_processor == null)
             {
                 // allocate new processor memory and clear to zero
-                pdf_processor* proc = (pdf_processor*) (MuDLL.pdf_new_processor(Context.Ptr, 380));
+                pdf_processor* proc = (pdf_processor*) (MuPDFWrapper.pdf_new_processor(Context.Ptr, sizeof(pdf_processor)));
 
                 // Each slot written by out receives the delegate's function pointer directly
                 // inside the native struct. The matching handle field must be assigned in the same
@@ -946,8 +946,8 @@ namespace MuPDF
 
                 // These flags are set only after every callback slot is filled, so the struct is
                 // complete before it is stored.
-                proc->passthrough = MuDLL.DEFAULT_PASSTHROUGH;
-                proc->hidden = MuDLL.DEFAULT_HIDDEN;
+                proc->passthrough = MuPDFWrapper.DEFAULT_PASSTHROUGH;
+                proc->hidden = MuPDFWrapper.DEFAULT_HIDDEN;
                 // Stored last. If an exception is thrown while building callbacks, _processor
                 // stays null and Init runs again on the next call.
                 _processor = proc;
@@ -967,19 +967,19 @@ namespace MuPDF
             EndText();
         }
         /// <summary>
-        /// The text is read from the pointer up to the first zero byte. len is not used here.
+        /// Exactly len bytes are read and decoded as UTF-8, as the " callback does, so a zero byte
+        /// inside the text is kept.
         /// </summary>
         private unsafe void ShowTextCallback(fz_context* ctx, pdf_processor* proc, sbyte* str, uint len)
         {
-            ShowText(new string(str));
+            ShowText(new string(str, 0, (int)len, System.Text.Encoding.UTF8));
         }
         /// <summary>
-        /// Same conversion as ShowTextCallback, so the text also ends at the first zero byte. This
-        /// callback forwards to ShowText.
+        /// Same conversion as ShowTextCallback. This callback forwards to ShowTextNewLine.
         /// </summary>
         private unsafe void ShowTextNewLineCallback(fz_context* ctx, pdf_processor* proc, sbyte* str, uint len)
         {
-            ShowText(new string(str));
+            ShowTextNewLine(new string(str, 0, (int)len, System.Text.Encoding.UTF8));
         }
         private unsafe void SetLineWidthCallback(fz_context* ctx, pdf_processor* proc, float linewidth)
         {
@@ -1159,7 +1159,7 @@ namespace MuPDF
         }
         private unsafe void ShowTextNewLineWithSpacingCallback(fz_context* ctx, pdf_processor* proc, float aw, float ac, sbyte* str, uint len)
         {
-            // Unlike the other text callbacks, this one uses len and decodes the bytes as UTF-8. A
+            // Like the other text callbacks, this one uses len and decodes the bytes as UTF-8. A
             // zero byte inside the text is kept, and exactly len bytes are read.
             ShowTextNewLineWithSpacing(aw, ac, new string(str, 0, (int)len, System.Text.Encoding.UTF8));
             GC.KeepAlive(this);
@@ -1373,13 +1373,27 @@ namespace MuPDF
         }
         
         /// <summary>
-        /// Records the resource object in _ResStack instead of calling the PushResources hook.
+        /// Records the resource object in _ResStack, then calls the PushResources hook.
         /// </summary>
         private unsafe void PushResourcesCallback(fz_context* ctx, pdf_processor* proc, pdf_obj* obj)
         {
             PdfObject pres = PdfObject.Wrap(obj, false);
             _ResStack.Add(pres);
+            PushResources(pres);
             GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Takes the last recorded resource object off _ResStack, calls the PopResources hook and
+        /// hands the object back to the native side.
+        /// </summary>
+        private unsafe pdf_obj* PopResourcesCallback(fz_context* ctx, pdf_processor* proc)
+        {
+            PdfObject pres = _ResStack[_ResStack.Count - 1];
+            _ResStack.RemoveAt(_ResStack.Count - 1);
+            PopResources();
+            GC.KeepAlive(this);
+            return pres.Ptr;
         }
 
         /// <summary>

@@ -40,10 +40,10 @@ namespace MuPDF
                 throw new InvalidOperationException("Resources object is null.");
 
             // The stack node owns a reference to the dictionary, released again in Pop or Clear.
-            NativeMethods.pdf_keep_obj(Context.Ptr, p);
+            MuPDFWrapper.pdf_keep_obj(Context.Ptr, p);
             // Nodes are allocated with the native allocator because the native code walks this
             // list and fz_free releases it.
-            var rs = (pdf_resource_stack*) NativeMethods.fz_calloc(Context.Ptr, 1, sizeof (pdf_resource_stack));
+            var rs = (pdf_resource_stack*) MuPDFWrapper.fz_calloc(Context.Ptr, 1, sizeof (pdf_resource_stack));
             rs->resources = p;
             rs->next = _head;
             _head = rs;
@@ -68,8 +68,8 @@ namespace MuPDF
             // The wrapper is built before the stack's reference is dropped, so the object is not
             // released in between.
             var pdf = new PdfDictionary(rs->resources);
-            NativeMethods.pdf_drop_obj(Context.Ptr, rs->resources);
-            NativeMethods.fz_free(Context.Ptr, rs);
+            MuPDFWrapper.pdf_drop_obj(Context.Ptr, rs->resources);
+            MuPDFWrapper.fz_free(Context.Ptr, rs);
             GC.KeepAlive(this);
             return pdf;
         }
@@ -124,8 +124,8 @@ namespace MuPDF
                 {
                     var old = _head;
                     _head = old->next;
-                    NativeMethods.pdf_drop_obj(Context.Ptr, old->resources);
-                    NativeMethods.fz_free(Context.Ptr, old);
+                    MuPDFWrapper.pdf_drop_obj(Context.Ptr, old->resources);
+                    MuPDFWrapper.fz_free(Context.Ptr, old);
                 } while (_head != null);
             }
             _count = 0;

@@ -92,6 +92,23 @@ namespace MuPDF
         }
 
         /// <summary>
+        /// Reads the stream to its end, at most maxLength bytes.
+        /// </summary>
+        /// <param name="maxLength">Most bytes to read.</param>
+        /// <returns>Data of the stream.</returns>
+        public byte[] ReadAll(int maxLength)
+        {
+            fz_buffer* buf = MuPDFWrapper.mupdfnative_read_all(Context.Ptr, _stream, maxLength);
+            if (buf == null)
+                throw MuException.FromContext();
+            byte[] result = new byte[buf->len];
+            Marshal.Copy((IntPtr)buf->data, result, 0, result.Length);
+            MuPDFWrapper.fz_drop_buffer(Context.Ptr, buf);
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        /// <summary>
         /// Performs Fax decoding (CCITT G3 or G4 Fax).
         /// </summary>
         /// <param name="width">Width of the image to decode.</param>
