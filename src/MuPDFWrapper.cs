@@ -154,7 +154,8 @@ namespace MuPDF
         [DllImport(Lib)]
         internal static extern int pdf_is_indirect(fz_context* ctx, pdf_obj* obj);
 
-        [DllImport(Lib)]
+        /// <summary>Also true for the resolved dictionary of a stream object.</summary>
+        [DllImport(Lib, EntryPoint = "mupdfnative_is_stream")]
         internal static extern int pdf_is_stream(fz_context* ctx, pdf_obj* obj);
 
         [DllImport(Lib)]
@@ -217,10 +218,11 @@ namespace MuPDF
         [DllImport(Lib)]
         internal static extern pdf_obj* pdf_deep_copy_obj(fz_context* ctx, pdf_obj* obj);
 
-        [DllImport(Lib)]
+        /// <summary>Takes a stream's reference or its resolved dictionary.</summary>
+        [DllImport(Lib, EntryPoint = "mupdfnative_open_stream")]
         internal static extern fz_stream* pdf_open_stream(fz_context* ctx, pdf_obj* obj);
 
-        [DllImport(Lib)]
+        [DllImport(Lib, EntryPoint = "mupdfnative_open_raw_stream")]
         internal static extern fz_stream* pdf_open_raw_stream(fz_context* ctx, pdf_obj* obj);
 
         [DllImport(Lib)]

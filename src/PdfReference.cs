@@ -5,17 +5,6 @@ namespace MuPDF
     /// </summary>
     public class PdfReference : PdfObject
     {
-        /// <summary>
-        /// Object type.
-        /// </summary>
-        public override Kind TypeKind
-        {
-            get
-            {
-                return Kind.Reference;
-            }
-        }
-
         internal unsafe PdfReference(pdf_obj* obj)
             : base(obj)
         {

@@ -166,6 +166,59 @@ fz_buffer *mupdfnative_read_all(fz_context *ctx, fz_stream *stm, size_t max)
 	return buf;
 }
 
+/*
+ * MuPDF 1.21.1 knows a stream by its indirect reference or number only, while the C# code also
+ * holds the resolved dictionary: this gives that dictionary's object number, or 0.
+ */
+static int stream_num(fz_context *ctx, pdf_obj *obj)
+{
+	pdf_document *doc = pdf_get_bound_document(ctx, obj);
+	int num = pdf_obj_parent_num(ctx, obj);
+	if (!doc || num <= 0 || pdf_is_indirect(ctx, obj) || !pdf_obj_num_is_stream(ctx, doc, num))
+		return 0;
+	return pdf_get_xref_entry(ctx, doc, num)->obj == obj ? num : 0;
+}
+
+int mupdfnative_is_stream(fz_context *ctx, pdf_obj *obj)
+{
+	int result = 0;
+	/* The C# code passes no context with a predefined object. */
+	if (obj < PDF_LIMIT)
+		return 0;
+	fz_try(ctx)
+		result = pdf_is_stream(ctx, obj) || stream_num(ctx, obj) > 0;
+	fz_catch(ctx)
+		return 0;
+	return result;
+}
+
+static fz_stream *open_stream(fz_context *ctx, pdf_obj *obj, int raw)
+{
+	fz_stream *stm = NULL;
+	fz_try(ctx)
+	{
+		int num = stream_num(ctx, obj);
+		pdf_document *doc = pdf_get_bound_document(ctx, obj);
+		if (num > 0)
+			stm = raw ? pdf_open_raw_stream_number(ctx, doc, num) : pdf_open_stream_number(ctx, doc, num);
+		else
+			stm = raw ? pdf_open_raw_stream(ctx, obj) : pdf_open_stream(ctx, obj);
+	}
+	fz_catch(ctx)
+		return NULL;
+	return stm;
+}
+
+fz_stream *mupdfnative_open_stream(fz_context *ctx, pdf_obj *obj)
+{
+	return open_stream(ctx, obj, 0);
+}
+
+fz_stream *mupdfnative_open_raw_stream(fz_context *ctx, pdf_obj *obj)
+{
+	return open_stream(ctx, obj, 1);
+}
+
 /* Stands in MuPDF's op_gs_SMask slot and calls the C#-signature slot. */
 static void gs_SMask(fz_context *ctx, pdf_processor *proc, pdf_obj *smask, pdf_obj *page_resources, float *bc, int luminosity)
 {
