@@ -33,17 +33,15 @@ namespace MuPDF
     }
 
     /// <summary>
-    /// cap and len are size_t natively; their low halves are read as int.
+    /// Only the members read are named; cap and len are size_t natively, their low halves read as
+    /// int.
     /// </summary>
     [StructLayout(LayoutKind.Explicit)]
     public unsafe struct fz_buffer
     {
-        [FieldOffset(0)] public int refs;
         [FieldOffset(8)] public byte* data;
         [FieldOffset(16)] public int cap;
         [FieldOffset(24)] public int len;
-        [FieldOffset(32)] public int unused_bits;
-        [FieldOffset(36)] public int shared;
     }
 
     [StructLayout(LayoutKind.Sequential)]

@@ -3,7 +3,7 @@ using System;
 namespace MuPDF
 {
     /// <summary>
-    /// A device RGB pixmap without alpha, cleared to white, for a draw device to paint on.
+    /// A device RGB pixmap without alpha, for a draw device to paint on.
     /// </summary>
     public sealed unsafe class Pixmap : IDisposable
     {

@@ -69,10 +69,7 @@ fz_pixmap *mupdfnative_new_pixmap(fz_context *ctx, int width, int height)
 {
 	fz_pixmap *pix = NULL;
 	fz_try(ctx)
-	{
 		pix = fz_new_pixmap(ctx, fz_device_rgb(ctx), width, height, NULL, 0);
-		fz_clear_pixmap_with_value(ctx, pix, 255);
-	}
 	fz_catch(ctx)
 		return NULL;
 	return pix;

@@ -16,11 +16,13 @@ namespace MuPDF.Tests
         }
 
         [Fact]
-        public void TextOperatorsReachTheirHooksWithExactBytes()
+        public void TextOperatorsReachTheirHooksBetweenResourcePushAndPop()
         {
             using var p = Run("BT /F1 12 Tf 10 20 Td (Hello) Tj (A\\000B) Tj (Next) ' 1 2 (Spaced) \" [(a) -100 (b)] TJ ET", Font);
             Assert.Equal(new[] { "push", "BT", "Tf F1 12 True", "Td 10 20", "Tj Hello", "Tj A\0B", "' Next",
                 "\" 1 2 Spaced", "TJ", "ET", "end of data", "pop", "End True" }, p.Log);
+            var resources = Assert.IsType<PdfDictionary>(p.Objects[0]);
+            Assert.Equal(Kind.Dictionary, resources[PdfNames.Font].TypeKind);
         }
 
         [Fact]
@@ -65,15 +67,6 @@ namespace MuPDF.Tests
                 "BDC OC Name Dictionary", "EMC", "end of data", "pop", "End True" }, p.Log);
             Assert.Equal(3, ((PdfDictionary)p.Objects[1])[PdfNames.MCID].IntegerValue);
             Assert.Equal("Layer", ((PdfString)((PdfDictionary)p.Objects[2])[PdfNames.Name]).Value);
-        }
-
-        [Fact]
-        public void ResourcesArePushedBeforeAndPoppedAfterTheContent()
-        {
-            using var p = Run("q Q", Font);
-            Assert.Equal(new[] { "push", "q", "Q", "end of data", "pop", "End True" }, p.Log);
-            var resources = Assert.IsType<PdfDictionary>(p.Objects[0]);
-            Assert.Equal(Kind.Dictionary, resources[PdfNames.Font].TypeKind);
         }
 
         [Fact]
