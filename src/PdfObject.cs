@@ -387,8 +387,11 @@ namespace MuPDF
 
         public override int GetHashCode()
         {
-            // Hashes the pointer, consistent with Equals(object) but not with content equality.
-            return (int)_obj;
+            // Hashes the native kind (null, true and false by their pointer; names, predefined or
+            // not, alike): objects equal by pointer or by pdf_objcmp content always share it.
+            int result = _obj < (pdf_obj*)3 ? (int)_obj : _obj < (pdf_obj*)587 ? 'n' : *((byte*)_obj + 2);
+            GC.KeepAlive(this);
+            return result;
         }
 
         public override String ToString()
