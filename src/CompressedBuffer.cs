@@ -32,6 +32,9 @@ namespace MuPDF
             bool success = false;
             try
             {
+                // The internal constructor kept the new buffer again: drop that extra reference,
+                // so the one that Dispose drops is the last.
+                NativeMethods.fz_drop_compressed_buffer(Context.Ptr, _buffer);
                 System.GC.KeepAlive(this);
                 success = true;
             }
@@ -84,9 +87,9 @@ namespace MuPDF
         #region closables
 
         /// <summary>
-        /// Not a C# destructor, so the runtime never calls it.
+        /// Drops the native reference of a buffer that was never disposed.
         /// </summary>
-        void Finalize()
+        ~CompressedBuffer()
         {
             ReleaseHandle();
         }

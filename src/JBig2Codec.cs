@@ -26,7 +26,7 @@ namespace MuPDF
 
         #region Closables
 
-        void Finalize()
+        ~JBig2Codec()
         {
             ReleaseHandle();
         }

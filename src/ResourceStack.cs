@@ -93,9 +93,9 @@ namespace MuPDF
         #region Closables
 
         /// <summary>
-        /// Not a C# destructor, so the runtime never calls it.
+        /// Frees the nodes and drops the dictionaries of a stack that was never disposed.
         /// </summary>
-        void Finalize()
+        ~ResourceStack()
         {
             Clear();
         }

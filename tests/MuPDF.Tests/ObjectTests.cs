@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Xunit;
 
@@ -154,6 +155,7 @@ namespace MuPDF.Tests
                 var copy = ((PdfDictionary)sub).DeepClone();
                 Assert.True(copy == sub);
                 Assert.True(copy.Equals(sub));
+                Assert.Single(new HashSet<PdfObject> { copy, sub });
                 Assert.False(copy.Equals((object)sub));
                 Assert.True(sub.Equals((object)props[PdfNames.Data]));
                 Assert.True(copy != props);
@@ -203,7 +205,22 @@ namespace MuPDF.Tests
                 Assert.True(stack.IsEmpty);
                 Assert.Equal(0, stack.Count);
                 Assert.Equal(3, props[PdfNames.MCID].IntegerValue);
+
+                // A stack that is never disposed drops its references when it is finalized.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                short refs = Refs(props);
+                PushOnStackLeftUndisposed(props);
+                Assert.Equal(refs + 1, Refs(props));
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Equal(refs, Refs(props));
             });
         }
+
+        private static unsafe short Refs(PdfObject obj) => *(short*)obj.Ptr;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void PushOnStackLeftUndisposed(PdfDictionary resources) => new ResourceStack().Push(resources);
     }
 }
