@@ -86,9 +86,6 @@ namespace MuPDF
         internal static extern fz_buffer* mupdfnative_read_all(fz_context* ctx, fz_stream* stm, nint max);
 
         [DllImport(Lib)]
-        internal static extern fz_stream* fz_keep_stream(fz_context* ctx, fz_stream* stm);
-
-        [DllImport(Lib)]
         internal static extern void fz_drop_stream(fz_context* ctx, fz_stream* stm);
 
         [DllImport(Lib)]

@@ -40,9 +40,8 @@ namespace MuPDF
         {
             _stream = stream;
             _initDataLength = -1;
-            // Adds a reference because the caller keeps its own; ReleaseHandle drops only this
-            // one.
-            MuPDFWrapper.fz_keep_stream(Context.Ptr, stream);
+            // Takes over the reference of the newly opened stream that the caller hands in;
+            // ReleaseHandle drops it.
 
             GC.KeepAlive(this);
         }
@@ -130,7 +129,7 @@ namespace MuPDF
             if (result != null)
             {
                 GC.KeepAlive(this);
-                // The new wrapper adds its own reference to the decoded stream.
+                // The new wrapper takes over the decoded stream's reference.
                 return new Stream(result);
             }
 

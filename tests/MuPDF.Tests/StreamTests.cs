@@ -18,11 +18,15 @@ namespace MuPDF.Tests
         }
 
         // Two rows of 8 pixels: all white, then 2 white, 4 black, 2 white. White is 1 unless blackIs1.
-        private static byte[] Fax(byte[] encoded, int k, bool blackIs1 = false, int width = 8)
+        private static unsafe byte[] Fax(byte[] encoded, int k, bool blackIs1 = false, int width = 8)
         {
             using var source = new Stream(encoded);
-            using var fax = source.DecodeTiffFax(width, 2, k, false, false, false, blackIs1);
-            return fax.ReadAll();
+            byte[] result;
+            using (var fax = source.DecodeTiffFax(width, 2, k, false, false, false, blackIs1))
+                result = fax.ReadAll();
+            // Disposing the decoded stream frees it, and so lets go of the source it read.
+            Assert.Equal(1, *(int*)source.Ptr);
+            return result;
         }
 
         [Fact]
