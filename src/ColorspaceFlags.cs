@@ -28,7 +28,7 @@ namespace MuPDF
         /// <summary>
         /// The colorspace is the process colorspace for separations.
         /// </summary>
-        HasSpots = 1 << 4,
+        HasSpots = 1 << 3,
         /// <summary>
         /// The colorspace has CMYK and spots.
         /// </summary>
