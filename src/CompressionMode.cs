@@ -14,8 +14,8 @@ namespace MuPDF
         /// </summary>
         ZLib = 1,
         /// <summary>
-        /// Indicates Broti compression.
+        /// Indicates Brotli compression.
         /// </summary>
-        Broti = 2
+        Brotli = 2
     }
 }
