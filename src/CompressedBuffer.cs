@@ -1,5 +1,3 @@
-using System.Runtime.ExceptionServices;
-
 namespace MuPDF
 {
     /// <summary>
@@ -109,7 +107,6 @@ namespace MuPDF
         /// Releases the native instance.
         /// </summary>
         /// <param name="disposing">True if the dispose called explicitly.</param>
-        [HandleProcessCorruptedStateExceptions]
         protected void Dispose(bool disposing)
         {
             // Releases whether or not disposing is true; ReleaseHandle clears the field, so a

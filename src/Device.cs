@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace MuPDF
 {
@@ -207,7 +206,7 @@ namespace MuPDF
         /// Releases resources held by this instance.
         /// </summary>
         /// <param name="programmatic">Whether this method was called programmatically.</param>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool programmatic)
+        protected virtual void Dispose(bool programmatic)
         {
             // if called programatically
             if (programmatic)

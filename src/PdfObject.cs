@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
 
 namespace MuPDF
 {
@@ -558,8 +556,7 @@ namespace MuPDF
         /// Releases resources held by this instance.
         /// </summary>
         /// <param name="programmatic">Whether this method was called programmatically.</param>
-        [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool programmatic)
+        protected virtual void Dispose(bool programmatic)
         {
             // Both paths release the same way, because ReleaseHandle already guards against
             // running twice.

@@ -774,7 +774,7 @@ namespace MuPDF
         protected virtual void SetExtGStateSoftMask(PdfObject smask, 
             Colorspace  smask_cs,
             float[] bc, 
-            [MarshalAs(UnmanagedType.U1)] bool luminosity, PdfObject tr)
+            bool luminosity, PdfObject tr)
         {
         }
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.ExceptionServices;
 
 namespace MuPDF
 {
@@ -108,7 +107,6 @@ namespace MuPDF
             get { return _head; }
         }
 
-        [HandleProcessCorruptedStateExceptions]
         protected void Dispose(bool disposing)
         {
             Clear();

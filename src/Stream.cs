@@ -181,7 +181,7 @@ namespace MuPDF
         /// Releases resources held by this instance.
         /// </summary>
         /// <param name="programmatic">Whether this method was called programmatically.</param>
-        protected void Dispose([MarshalAs(UnmanagedType.U1)] bool programmatic)
+        protected void Dispose(bool programmatic)
         {
             // if called programatically
             if (programmatic)
