@@ -56,11 +56,8 @@ namespace MuPDF
         /// <param name="matrix">Transformation applied while drawing.</param>
         public static Device NewDraw(Pixmap pixmap, Matrix matrix)
         {
-            fz_device* device;
-            // Converted to the native matrix before the call so the value is passed by copy.
-            fz_matrix ctm = matrix;
-
-            device = MuPDFWrapper.fz_new_draw_device(Context.Ptr, ctm, pixmap.Ptr);
+            // The matrix converts to the native one, which is passed by copy.
+            fz_device* device = MuPDFWrapper.fz_new_draw_device(Context.Ptr, matrix, pixmap.Ptr);
             // A null return means the native call failed, and the error is read back from the
             // shared context.
             if (device != null)
@@ -117,10 +114,9 @@ namespace MuPDF
         /// </remarks>
         public void EnableDeviceHints(DeviceHints hints)
         {
-            fz_device* device = _device;
             // The hints value is cast to int so that several flags combined in DeviceHints reach
             // the native call as one bit mask.
-            MuPDFWrapper.fz_enable_device_hints(Context.Ptr, device, (int)hints);
+            MuPDFWrapper.fz_enable_device_hints(Context.Ptr, _device, (int)hints);
 
             // Keeps this wrapper reachable until the native call returns, so the pointer cannot be
             // released mid-call.
@@ -138,8 +134,7 @@ namespace MuPDF
         /// </remarks>
         public void DisableDeviceHints(DeviceHints hints)
         {
-            fz_device* device = _device;
-            MuPDFWrapper.fz_disable_device_hints(Context.Ptr, device, (int)hints);
+            MuPDFWrapper.fz_disable_device_hints(Context.Ptr, _device, (int)hints);
 
             GC.KeepAlive(this);
         }
@@ -152,10 +147,9 @@ namespace MuPDF
         /// </summary>
         public void Close()
         {
-            fz_device* device = _device;
             // A zero return is treated as failure and turned into an exception from the context
             // error.
-            if (MuPDFWrapper.CloseDevice(Context.Ptr, device) == 0)
+            if (MuPDFWrapper.CloseDevice(Context.Ptr, _device) == 0)
                 throw MuException.FromContext();
             GC.KeepAlive(this);
         }
@@ -169,16 +163,13 @@ namespace MuPDF
         /// </summary>
         private void ReleaseHandle()
         {
-            fz_device* device = _device;
-
             // The device is closed before it is dropped; the result is ignored here so that
             // release always goes on to drop it.
-            MuPDFWrapper.CloseDevice(Context.Ptr, device);
-            device = _device;
+            MuPDFWrapper.CloseDevice(Context.Ptr, _device);
 
             // Dropping releases this wrapper's reference; the field is then cleared so a later
             // call sees null.
-            MuPDFWrapper.fz_drop_device(Context.Ptr, device);
+            MuPDFWrapper.fz_drop_device(Context.Ptr, _device);
             _device = null;
         }
 

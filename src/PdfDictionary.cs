@@ -150,11 +150,7 @@ namespace MuPDF
                 {
                     // The last name's value is resolved too, so a missing key wraps as PdfNull.
                     PdfObject retVal = Wrap(MuPDFWrapper.pdf_resolve_indirect_chain(context,
-                                                                                   MuPDFWrapper.
-                                                                                       pdf_dict_get(
-                                                                                           context, current,
-                                                                                           (int)
-                                                                                           names[namesIndex])));
+                        MuPDFWrapper.pdf_dict_get(context, current, (int)names[namesIndex])));
                     GC.KeepAlive(this);
                     return retVal;
                 }
@@ -249,9 +245,7 @@ namespace MuPDF
             String result;
             if (type != null)
             {
-                string typeName = type.ToString();
-                String value = "}";
-                result = "{" + typeName + value;
+                result = "{" + type + "}";
             }
             else
                 result = "{}";

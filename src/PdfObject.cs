@@ -31,9 +31,7 @@ namespace MuPDF
         {
             get
             {
-                pdf_obj* @object = _obj;
-
-                bool result = MuPDFWrapper.pdf_obj_is_dirty(_ctx, @object) != 0;
+                bool result = MuPDFWrapper.pdf_obj_is_dirty(_ctx, _obj) != 0;
 
                 GC.KeepAlive(this);
                 return result;
@@ -41,12 +39,10 @@ namespace MuPDF
 
             set
             {
-                pdf_obj* @object = _obj;
-
                 if (value)
-                    MuPDFWrapper.pdf_dirty_obj(_ctx, @object);
+                    MuPDFWrapper.pdf_dirty_obj(_ctx, _obj);
                 else
-                    MuPDFWrapper.pdf_clean_obj(_ctx, @object);
+                    MuPDFWrapper.pdf_clean_obj(_ctx, _obj);
 
                 GC.KeepAlive(this);
             }
@@ -269,8 +265,7 @@ namespace MuPDF
             {
                 // True for null, the boolean constants and every predefined name, since all of
                 // these are encoded as pointers below 587.
-                bool result = (_obj < (pdf_obj*)587);
-                return result;
+                return _obj < (pdf_obj*)587;
             }
         }
 
@@ -538,12 +533,10 @@ namespace MuPDF
         /// </summary>
         private void ReleaseHandle()
         {
-            pdf_obj* @object = _obj;
-            fz_context* context;
             // Skips constants and already released objects, so calling it again does nothing.
-            if ((@object != null) && ((context = _ctx) != null))
+            if (_obj != null && _ctx != null)
             {
-                MuPDFWrapper.pdf_drop_obj(context, @object);
+                MuPDFWrapper.pdf_drop_obj(_ctx, _obj);
                 _obj = null;
                 _ctx = null;
             }

@@ -57,11 +57,7 @@ namespace MuPDF
             // from the address directly.
             _data = GCHandle.Alloc(data, GCHandleType.Pinned);
 
-            IntPtr addr = _data.AddrOfPinnedObject();
-
-            int length = data.Length;
-            fz_stream* stream =
-                MuPDFWrapper.fz_open_memory(Context.Ptr, (byte*)addr, length);
+            fz_stream* stream = MuPDFWrapper.fz_open_memory(Context.Ptr, (byte*)_data.AddrOfPinnedObject(), data.Length);
             if (stream != null)
             {
                 _stream = stream;
@@ -121,9 +117,8 @@ namespace MuPDF
         public Stream DecodeTiffFax(int width, int height, int k, bool endOfLine, bool encodeByteAlign,
                                        bool endOfBlock, bool blackIs1)
         {
-            fz_stream* stream = _stream;
             // Boolean flags are passed as 1 or 0, as the native signature takes ints.
-            fz_stream* result = MuPDFWrapper.fz_open_faxd(Context.Ptr, stream, width, height, k,
+            fz_stream* result = MuPDFWrapper.fz_open_faxd(Context.Ptr, _stream, width, height, k,
                                                             endOfLine ? 1 : 0, encodeByteAlign ? 1 : 0,
                                                             endOfBlock ? 1 : 0, blackIs1 ? 1 : 0);
             if (result != null)
@@ -160,11 +155,9 @@ namespace MuPDF
         /// </summary>
         private void ReleaseHandle()
         {
-            fz_stream* stream = _stream;
-
             // The stream is dropped before the pin is released, so native code cannot read
             // unpinned memory.
-            MuPDFWrapper.fz_drop_stream(Context.Ptr, stream);
+            MuPDFWrapper.fz_drop_stream(Context.Ptr, _stream);
 
             // Only streams built from a byte array own a pinned handle.
             if (_data.IsAllocated)
