@@ -120,11 +120,10 @@ namespace MuPDF
             {
                 // The native call below invokes the delegates allocated in Init, so they must stay
                 // allocated until it returns.
-                pdf_processor* proc = _processor;
                 // A false result is turned into a managed exception from the context's error
                 // state. Hooks already invoked for this page stay invoked, and nothing here undoes
                 // them.
-                if (!MuPDFWrapper.pdf_process_contents(Context.Ptr, proc, doc.Ptr, page.Ptr, null))
+                if (!MuPDFWrapper.pdf_process_contents(Context.Ptr, _processor, doc.Ptr, page.Ptr, null))
                     throw MuException.FromContext();
             }
             // Keeps this instance, and with it the delegates, alive until the native call has
@@ -837,7 +836,7 @@ namespace MuPDF
             if (_processor == null)
             {
                 // allocate new processor memory and clear to zero
-                pdf_processor* proc = (pdf_processor*) (MuPDFWrapper.pdf_new_processor(Context.Ptr, sizeof(pdf_processor)));
+                pdf_processor* proc = (pdf_processor*)MuPDFWrapper.pdf_new_processor(Context.Ptr, sizeof(pdf_processor));
 
                 // Each slot written by out receives the delegate's function pointer directly
                 // inside the native struct. The matching handle field must be assigned in the same
@@ -972,14 +971,14 @@ namespace MuPDF
         /// </summary>
         private unsafe void ShowTextCallback(fz_context* ctx, pdf_processor* proc, sbyte* str, uint len)
         {
-            ShowText(new string(str, 0, (int)len, System.Text.Encoding.UTF8));
+            ShowText(new string(str, 0, (int)len, Encoding.UTF8));
         }
         /// <summary>
         /// Same conversion as ShowTextCallback. This callback forwards to ShowTextNewLine.
         /// </summary>
         private unsafe void ShowTextNewLineCallback(fz_context* ctx, pdf_processor* proc, sbyte* str, uint len)
         {
-            ShowTextNewLine(new string(str, 0, (int)len, System.Text.Encoding.UTF8));
+            ShowTextNewLine(new string(str, 0, (int)len, Encoding.UTF8));
         }
         private unsafe void SetLineWidthCallback(fz_context* ctx, pdf_processor* proc, float linewidth)
         {
@@ -1161,7 +1160,7 @@ namespace MuPDF
         {
             // Like the other text callbacks, this one uses len and decodes the bytes as UTF-8. A
             // zero byte inside the text is kept, and exactly len bytes are read.
-            ShowTextNewLineWithSpacing(aw, ac, new string(str, 0, (int)len, System.Text.Encoding.UTF8));
+            ShowTextNewLineWithSpacing(aw, ac, new string(str, 0, (int)len, Encoding.UTF8));
             GC.KeepAlive(this);
         }
         private unsafe void SetStrokeColorSpaceCallback(fz_context* ctx, pdf_processor* proc, sbyte* name, fz_colorspace* cs)
@@ -1178,10 +1177,9 @@ namespace MuPDF
         /// </summary>
         private unsafe void SetStrokeColorCallback(fz_context* ctx, pdf_processor* proc, int n, float* color)
         {
-            int i;
             // A negative n would make this allocation throw inside a native callback.
             float[] col = new float[n];
-            for (i = 0; i < n; ++i)
+            for (int i = 0; i < n; ++i)
                 col[i] = color[i];
             SetStrokeColor(n, col);
         }
@@ -1190,9 +1188,8 @@ namespace MuPDF
         /// </summary>
         private unsafe void SetFillColorCallback(fz_context* ctx, pdf_processor* proc, int n, float* color)
         {
-            int i;
             float[] col = new float[n];
-            for (i = 0; i < n; ++i)
+            for (int i = 0; i < n; ++i)
                 col[i] = color[i];
             SetFillColor(n, col);
         }
@@ -1234,9 +1231,8 @@ namespace MuPDF
         /// </summary>
         private unsafe void BDC_Callback(fz_context* ctx, pdf_processor* proc, sbyte* tag, pdf_obj* raw, pdf_obj* cooked)
         {
-            PdfObject objraw, objcooked;
-            objcooked = PdfObject.Wrap(cooked, false);
-            objraw = PdfObject.Wrap(raw, false);
+            PdfObject objcooked = PdfObject.Wrap(cooked, false);
+            PdfObject objraw = PdfObject.Wrap(raw, false);
             BeginMarkedContentWithProps(new string(tag), objraw, objcooked);
             GC.KeepAlive(this);
         }
@@ -1245,9 +1241,8 @@ namespace MuPDF
         /// </summary>
         private unsafe void DP_Callback(fz_context* ctx, pdf_processor* proc, sbyte* tag, pdf_obj* raw, pdf_obj* cooked)
         {
-            PdfObject objraw, objcooked;
-            objcooked = PdfObject.Wrap(cooked, false);
-            objraw = PdfObject.Wrap(raw, false);
+            PdfObject objcooked = PdfObject.Wrap(cooked, false);
+            PdfObject objraw = PdfObject.Wrap(raw, false);
             MarkedContentPointWithProps(new string(tag), objraw, objcooked);
             GC.KeepAlive(this);
         }
@@ -1268,8 +1263,7 @@ namespace MuPDF
         /// </summary>
         private unsafe void DoForm_Callback(fz_context* ctx, pdf_processor* proc, sbyte* name, pdf_obj* form)
         {
-            PdfObject obj;
-            obj = PdfObject.Wrap(form, false);
+            PdfObject obj = PdfObject.Wrap(form, false);
             DoFormXObject(new string(name), obj);
             GC.KeepAlive(this);
         }
@@ -1341,17 +1335,15 @@ namespace MuPDF
             // Array length comes from the colourspace component count. For example, a
             // three-component colourspace copies three floats from bc.
             var col = new float[smask_cs->n];
-            IntPtr ptr = new IntPtr(bc);
             // Copying into a managed array lets the override keep the values after the native
             // buffer is gone.
-            System.Runtime.InteropServices.Marshal.Copy(ptr,col, 0, smask_cs->n);
-            // Any nonzero luminosity value becomes true, not only 1.
-            byte lum = luminosity == 0 ? (byte)0 : (byte)1; // 1-->true, 0-->false, so convert to C# byte, which is what matches bool_t
+            Marshal.Copy((IntPtr)bc, col, 0, smask_cs->n);
             // The tr object is wrapped as is and passed as the last argument.
-            var whatsthis = PdfObject.Wrap(tr, false);
-            var _smask = PdfObject.Wrap(smask, false);
-            // A new Colorspace wrapper is created for every soft mask.
-            SetExtGStateSoftMask(_smask,new Colorspace(smask_cs), col, lum!=0, whatsthis);
+            var transfer = PdfObject.Wrap(tr, false);
+            var softMask = PdfObject.Wrap(smask, false);
+            // A new Colorspace wrapper is created for every soft mask. Any nonzero luminosity
+            // value becomes true, not only 1.
+            SetExtGStateSoftMask(softMask, new Colorspace(smask_cs), col, luminosity != 0, transfer);
             GC.KeepAlive(this);
         }
 
